@@ -40,6 +40,10 @@ public class CarCraneControls : MonoBehaviour {
     public Transform CraneCamera;
     public Transform[] CraneCameraPlaces;
 
+    public AudioSource cargosSounds;
+    public AudioClip cargoGrabed;
+    public AudioClip cargoPlaced;
+
     float ParameterMultiplier = 1f;
 
     void Start()

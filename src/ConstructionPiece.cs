@@ -42,8 +42,8 @@ public class ConstructionPiece : MonoBehaviour {
         MyPlacedTwin = PlacedTwin;
         MyPlace = MyPlacedTwin.transform;
 
-        hook = TowerCraneControls.Instance.Hook;
-        hookGrabPoint = TowerCraneControls.Instance.HookGrabPoint;
+        hook = CarCraneControls.Instance.Hook;
+        hookGrabPoint = CarCraneControls.Instance.HookGrabPoint;
 
         SetHookGrabPoint();
         enabled = true;
@@ -60,7 +60,7 @@ public class ConstructionPiece : MonoBehaviour {
             // Restores the hook rotation saved in SetHookGrabPoint.
             hook.rotation = hookRotat;
             ConstructionManager.Instance.PiecePointer.gameObject.SetActive(false);
-            TowerCraneControls.Instance.cargosSounds.PlayOneShot(TowerCraneControls.Instance.cargoGrabed);
+            CarCraneControls.Instance.cargosSounds.PlayOneShot(CarCraneControls.Instance.cargoGrabed);
             status = Status.MovingToGrabHook;
         }
 
@@ -131,7 +131,7 @@ public class ConstructionPiece : MonoBehaviour {
                         Destroy(MyRedTwin);
                         MyPlacedTwin.SetActive(true);
                         status = Status.Placed;
-                        TowerCraneControls.Instance.cargosSounds.PlayOneShot(TowerCraneControls.Instance.cargoPlaced);
+                        CarCraneControls.Instance.cargosSounds.PlayOneShot(CarCraneControls.Instance.cargoPlaced);
                         ConstructionManager.Instance.PiecePlaced();//SET NEW PART
                         gameObject.SetActive(false);
                     }
@@ -141,7 +141,7 @@ public class ConstructionPiece : MonoBehaviour {
             case Status.OnTheHook:
                 if(CollisionsCounter > 0){
                     // Raises the hook while the carried piece touches terrain.
-                    TowerCraneControls.Instance.MoveHookAwayFromEarth(25f);
+                    CarCraneControls.Instance.MoveHookAwayFromEarth(25f);
                 }
                 break;
             case Status.Placed:

@@ -16,7 +16,7 @@ public class DrivingMissionTargetPointer : MonoBehaviour {
 	void Start () {
         tr = transform;
         Truck = MissionManager.Instance.Truck.transform;
-        if(MissionManager.Instance.CurrentMission.missionType == MissionManager.MissionType.Driving){
+        if(MissionManager.Instance.CurrentMission.missionType == Mission.MissionType.driving){
             // For driving missions, the last checkpoint is the win cycle's final target.
             TargetCube = MissionManager.Instance.CurrentMission.drivingMission.CheckPoints[MissionManager.Instance.CurrentMission.drivingMission.CheckPoints.Length - 1];
         }
