@@ -397,7 +397,7 @@ namespace UnityEngine
             foreach (Component comp in go.components) comp.destroyed = true;
         }
 
-        static List<MonoBehaviour> Behaviours() => Objects.ToList().SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+        static List<MonoBehaviour> Behaviours() => Objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 
         static void Send(string message)
         {

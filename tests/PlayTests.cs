@@ -292,9 +292,9 @@ public class PlayTests
         // The low dummy is under the ground, and the terrain lifts the hook back to 0.1 above it.
         Assert.True(crane.DummyHookLow.position.y < 0);
         Assert.InRange(crane.Hook.position.y, 0, 0.1f);
-        Play("call CraneCamera ZoomIn", "call CraneCamera ZoomIn", "call CraneCamera ZoomIn", "call CraneCamera ZoomIn", "call CraneCamera ZoomIn", "call CraneCamera ZoomIn");
+        Play(Enumerable.Repeat("call CraneCamera ZoomIn", 6).ToArray());
         Assert.Equal(10, Get<Camera>("CraneCamera").fieldOfView);
-        Play("call CraneCamera ZoomOut", "call CraneCamera ZoomOut", "call CraneCamera ZoomOut", "call CraneCamera ZoomOut", "call CraneCamera ZoomOut", "call CraneCamera ZoomOut", "call CraneCamera ZoomOut", "call CraneCamera ZoomOut");
+        Play(Enumerable.Repeat("call CraneCamera ZoomOut", 8).ToArray());
         Assert.Equal(80, Get<Camera>("CraneCamera").fieldOfView);
     }
 
