@@ -17,8 +17,8 @@ public class CanvasMap : MonoBehaviour {
         // The mission truck replaces any GreenFlag set in the inspector.
         GreenFlag = MissionManager.Instance.Truck;
         MapSize = Map.sizeDelta.x;
-        GreenFlagPoint.anchoredPosition = new Vector2(kx * GreenFlag.transform.position.x + dx, ky * GreenFlag.transform.position.y + dy);
-        RedFlagPoint.anchoredPosition = new Vector2(kx * RedFlag.transform.position.x + dx, ky * RedFlag.transform.position.y + dy);
+        GreenFlagPoint.anchoredPosition = new Vector2(kx * GreenFlag.transform.position.x + dx, ky * GreenFlag.transform.position.z + dy);
+        RedFlagPoint.anchoredPosition = new Vector2(kx * RedFlag.transform.position.x + dx, ky * RedFlag.transform.position.z + dy);
     }
 	
 	// Update is called once per frame

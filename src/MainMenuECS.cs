@@ -99,6 +99,7 @@ public class MainMenuECS : MonoBehaviour {
 		if (CurrentVehicle == 0)
 		{
 			ButtonPreviousVehicle.SetActive(false);
+			ButtonNextVehicle.SetActive(Vehicles.Length > 1);
 		}else
 		{
 			ButtonPreviousVehicle.SetActive(true);

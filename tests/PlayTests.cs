@@ -106,6 +106,7 @@ public class PlayTests
         Assert.False(Active("Truck"));
         Assert.False(Active("ButtonNextVehicle"));
         Play("call MainMenuECS BTN_ChangeVehicle -1", "key P", "call MainMenuECS BTN_BuyOrSelectColor 2");
+        Assert.True(Active("ButtonNextVehicle"));
         Assert.False(Active("ColorLocks2"));
         Assert.Equal("700", Text("MoneyText"));
         Assert.Equal("TruckColour0", Get<Renderer>("Truck").materials[0].name);
