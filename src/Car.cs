@@ -174,8 +174,7 @@ public class Car : MonoBehaviour
 			{
 				int n = UnityEngine.Random.Range(0, current_wp.GetComponent<WP>().next_wps.Count);
 
-				var nw = current_wp.GetComponent<WP>().next_wps[n].transform;
-				current_wp = nw;
+				current_wp = current_wp.GetComponent<WP>().next_wps[n].transform;
 				agent.SetDestination(current_wp.position);
 			}
 			if (botType != BotType.Criminal)

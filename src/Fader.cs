@@ -29,7 +29,7 @@ public class Fader : MonoBehaviour {
             if (Timer > 1f)
             {
                 Phase = 2;
-                Timer = 00f;
+                Timer = 0f;
             }
         }
         else

@@ -154,7 +154,6 @@ public class MainMenuECS : MonoBehaviour {
 				ButtonColor [i].color = Vehicles[CurrentVehicle].colors[i];
 		}
 
-		Vehicle veh = Vehicles[CurrentVehicle];
 		int colorSelect = PlayerPrefs.GetInt("selectedcolor_vehicle_id="+CurrentVehicle);
 		RamkaSelectedColor.transform.position = ColorLocks[colorSelect].transform.position;
 
