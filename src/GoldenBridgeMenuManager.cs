@@ -43,7 +43,7 @@ public class GoldenBridgeMenuManager : MonoBehaviour {
 		// Percentage of the combined maximum, 17 + 9 + 11 = 37. For example, 20 progress gives
 		// 54%.
 		progressText.text = "Progress: " + ((int)((progressTotal * 100f) / (maxProgress[0]+maxProgress[1]+maxProgress[2]))).ToString() + "%";
-		progressBar.fillAmount = (float)progressTotal / (float)(maxProgress[0]+maxProgress[1]+maxProgress[2]);
+		progressBar.fillAmount = (float)progressTotal / (maxProgress[0]+maxProgress[1]+maxProgress[2]);
 
 	}
 

@@ -99,7 +99,7 @@ public class MenuManager : MonoBehaviour {
 		{
 			int upgradeID = PlayerPrefs.GetInt("upgradeid="+i,0);
 			// Fill is level / 8, so level 3 gives 0.375.
-			Bars[i].fillAmount = (float)upgradeID / (float)BarsTotal;
+			Bars[i].fillAmount = (float)upgradeID / BarsTotal;
 
 			// At maximum level, no cost is shown and buying is hidden.
 			if (upgradeID < BarsTotal)
