@@ -54,15 +54,15 @@ public class ConstructionManager : MonoBehaviour {
 
     void ChangeMaterialToRed(GameObject go)
     {
-        Renderer RendomG;
-        RendomG = go.GetComponent<Renderer>();
+        Renderer rend;
+        rend = go.GetComponent<Renderer>();
         // A new array with every slot red keeps the submesh count, so every submesh renders red.
-        Material[] mats = new Material[RendomG.materials.Length];
-        for (int i = 0; i < RendomG.materials.Length; i++)
+        Material[] mats = new Material[rend.materials.Length];
+        for (int i = 0; i < rend.materials.Length; i++)
         {
             mats[i] = redMaterial;
         }
-        RendomG.materials = mats;
+        rend.materials = mats;
     }
 
     public void PiecePlaced()
