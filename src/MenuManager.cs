@@ -32,7 +32,7 @@ public class MenuManager : MonoBehaviour {
 	public Text[] UpgradeCostText;
 	/// <summary>
 	/// There are 8 levels per upgrade bar, and level n costs UpgradeCosts[n]. Level 0 costs 150 and
-	/// level 7 costs 2100.
+	/// level 7 costs 1650.
 	/// </summary>
 	private int BarsTotal = 8;
 	private static int UpgradeCounter;
